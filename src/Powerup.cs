@@ -1,0 +1,46 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Powerup : MonoBehaviour
+{
+	public float time;
+	public GameObject shadow;
+	
+	public virtual void Update ()
+	{
+		time += Time.deltaTime * 0.2f;
+		
+		transform.Rotate(Vector3.up * Time.deltaTime * 100);
+		if(time < 1){
+			var newpos = transform.position;
+			newpos.y = Mathf.Lerp(100f, 1.5f, time);
+			transform.position = newpos;
+			
+			var newship = shadow.transform.localScale;
+			newship.x = Mathf.Lerp(0f, 0.125f, time);
+			shadow.transform.localScale = newship;
+			
+			var newship2 = shadow.transform.localScale;
+			newship2.z = Mathf.Lerp(0f, 0.125f, time);
+			shadow.transform.localScale = newship2;
+		}else{
+			var newpos6 = transform.position;
+			newpos6.y = 1.25f + Mathf.Sin(Time.time);
+			transform.position = newpos6;
+		}
+		
+		var newpos2 = shadow.transform.position;
+		newpos2.y = 0;
+		shadow.transform.position = newpos2;
+	}
+	
+	public virtual void OnTriggerEnter (Collider col)
+	{
+		if(col.gameObject.tag == "Player")
+		{
+			((Player)col.gameObject.GetComponent("Player")).haspowerup = true;
+			Destroy(gameObject);
+		}
+	}
+
+}
