@@ -62,11 +62,12 @@ public static class Program
 		var floor = Shown (new GameObject ("floor"), "floor");
 		floor.transform.position = new Vector3 (0, -1, 0);
 		floor.AddComponent<Colorlerp> ();
-		// The arena's edge: players spawn within 20 of the middle, power-ups within 17.
-		foreach (var (x, z) in new[] { (23, 0), (-23, 0), (0, 23), (0, -23) }) {
+		// The arena's edge: players spawn within 20 of the middle, power-ups within 17. Player holds a
+		// player 2 from a wall's middle, so a wall is thinner than 1 for the player to leave it again.
+		foreach (var (x, z) in new[] { (22, 0), (-22, 0), (0, 22), (0, -22) }) {
 			var wall = new GameObject ("wall") { tag = "Wall" };
 			wall.transform.position = new Vector3 (x, 0, z);
-			wall.AddComponent<Collider> ().size = new Vector3 (x == 0 ? 48 : 2, 4, x == 0 ? 2 : 48);
+			wall.AddComponent<Collider> ().size = new Vector3 (x == 0 ? 44 : 0.5f, 4, x == 0 ? 0.5f : 44);
 		}
 	}
 

@@ -28,8 +28,8 @@ public class Spawner : MonoBehaviour
 	public float killtime;
 	public float gametime;
 	/// <summary>
-	/// These statics outlive a scene reload, which is why kills is rebuilt in Start and end is
-	/// cleared before reloading.
+	/// These statics outlive a scene reload, which is why kills is rebuilt in Start and end,
+	/// killamount and paused are cleared before reloading.
 	/// </summary>
 	[System.NonSerialized]
 	public static int killamount;
@@ -255,6 +255,8 @@ public class Spawner : MonoBehaviour
 						Application.LoadLevel ("Game");
 						UnityEngine.Time.timeScale = 1;
 						Spawner.end = false;
+						Spawner.killamount = 0;
+						Spawner.paused = false;
 					}
 					if (UnityEngine.Input.GetButtonDown ("ButtonB" + (z))) {
 						this.areyousure = false;

@@ -85,7 +85,7 @@ public class Jobs : Play
 		Assert.InRange (p.transform.position.x, 1, 10);
 		Input ("150 LHorizontal1=1");
 		Assert.Equal (25, p.speed);
-		Assert.InRange (p.transform.position.x, 20, 21.5f);
+		Assert.InRange (p.transform.position.x, 19, 21);
 		Input ("100");
 		Assert.Equal (0, p.speed);
 	}
@@ -198,7 +198,11 @@ public class Jobs : Play
 		Input ("ButtonA1", "", "");
 		Assert.Equal (2, players[0].shots);
 		Assert.Equal (1, players[0].bombs);
-		Assert.Equal ("stolen", Find ("textmes").GetComponent<TextMesh> ().text);
+		var message = Find ("textmes");
+		Assert.Equal ("stolen", message.GetComponent<TextMesh> ().text);
+		// The kill's slow motion holds the flash for a while.
+		Input ("36");
+		Assert.False (message.renderer.enabled);
 	}
 
 	[Fact]

@@ -42,7 +42,7 @@ namespace UnityEngine {
 		internal Vector3 eulerAngles {
 			get {
 				Vector3 f = this * Vector3.forward, u = this * Vector3.up, r = this * new Vector3 (1, 0, 0);
-				float x = MathF.Asin (Math.Clamp (-f.y, -1, 1)), y = MathF.Atan2 (f.x, f.z), z = MathF.Atan2 (r.y, u.y);
+				float x = MathF.Atan2 (-f.y, MathF.Sqrt (f.x * f.x + f.z * f.z)), y = MathF.Atan2 (f.x, f.z), z = MathF.Atan2 (r.y, u.y);
 				if (MathF.Abs (f.y) > 0.9999f) { y = MathF.Atan2 (-r.z, r.x); z = 0; }
 				return new Vector3 (Wrap (x), Wrap (y), Wrap (z));
 			}
