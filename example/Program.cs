@@ -62,8 +62,8 @@ public static class Program
 		var floor = Shown (new GameObject ("floor"), "floor");
 		floor.transform.position = new Vector3 (0, -1, 0);
 		floor.AddComponent<Colorlerp> ();
-		// The arena's edge: players spawn within 20 of the middle, power-ups within 17. Player holds a
-		// player 2 from a wall's middle, so a wall is thinner than 1 for the player to leave it again.
+		// The arena's edge: players spawn within 20 of the middle, power-ups within 17. A wall that a
+		// player's 1.5 ray meets sets it 2 from the wall's middle, so walls are thinner than 1 to let it go.
 		foreach (var (x, z) in new[] { (22, 0), (-22, 0), (0, 22), (0, -22) }) {
 			var wall = new GameObject ("wall") { tag = "Wall" };
 			wall.transform.position = new Vector3 (x, 0, z);

@@ -104,9 +104,7 @@ public class Jobs : Play
 	[Fact]
 	public void MeleeKillsThePlayerAhead ()
 	{
-		var players = Match (1, 2);
-		Put (players[0], 0, 0);
-		Put (players[1], 0, -3);
+		Duel ();
 		var run = Input ("ButtonA1", "");
 		foreach (var sound in new[] { "attack", "die", "kill" })
 			Assert.Contains ("sound " + sound, run);
@@ -123,9 +121,7 @@ public class Jobs : Play
 	[Fact]
 	public void MeleeOnAnAttackingPlayerIsReflected ()
 	{
-		var players = Match (1, 2);
-		Put (players[0], 0, 0);
-		Put (players[1], 0, -3);
+		Duel ();
 		var run = Input ("ButtonA1 ButtonA2", "5");
 		Assert.Contains ("sound reflect", run);
 		Assert.DoesNotContain ("sound die", run);
@@ -190,11 +186,9 @@ public class Jobs : Play
 	[Fact]
 	public void KillerStealsShotsAndBombs ()
 	{
-		var players = Match (1, 2);
+		var players = Duel ();
 		players[1].shots = 2;
 		players[1].bombs = 1;
-		Put (players[0], 0, 0);
-		Put (players[1], 0, -3);
 		Input ("ButtonA1", "", "");
 		Assert.Equal (2, players[0].shots);
 		Assert.Equal (1, players[0].bombs);
@@ -236,16 +230,14 @@ public class Jobs : Play
 	[Fact]
 	public void TenthKillWins ()
 	{
-		var players = Match (1, 2);
-		Spawner.kills[1] = 9;
-		Put (players[1], 0, 0);
-		Put (players[0], 0, -3);
-		var run = Input ("ButtonA2", "20");
+		Duel ();
+		Spawner.kills[0] = 9;
+		var run = Input ("ButtonA1", "20");
 		Assert.Single (run.Split ("sound victory").Skip (1));
 		Assert.Contains ("label \"You cruel monster\"", Gui);
 		var screen = Find ("victoryscreen").renderer;
 		Assert.True (screen.enabled);
-		Assert.Equal ("victorys2", screen.material.mainTexture.name);
+		Assert.Equal ("victorys1", screen.material.mainTexture.name);
 		Assert.Equal ("blood", Find ("blood").renderer.material.mainTexture.name);
 	}
 
@@ -270,9 +262,7 @@ public class Jobs : Play
 		Input ("");
 		Assert.NotEqual (colour, background.color);
 
-		var players = Match (1, 2);
-		Put (players[0], 0, 0);
-		Put (players[1], 0, -3);
+		Duel ();
 		Input ("ButtonA1", "");
 		var hit = Find ("hit").renderer.material;
 		var offset = hit.offset;

@@ -53,6 +53,15 @@ public abstract class Play : IDisposable
 		return Players ();
 	}
 
+	// Seats 1 and 2 in a match, player 2 just ahead of player 1, where its swing lands.
+	protected Player[] Duel ()
+	{
+		var players = Match (1, 2);
+		Put (players[0], 0, 0);
+		Put (players[1], 0, -3);
+		return players;
+	}
+
 	protected static Player[] Players () => Engine.Live ().Select (o => o.GetComponent<Player> ()).Where (p => p != null).OrderBy (p => p.player).ToArray ();
 
 	protected static GameObject Find (string name) => Engine.Live ().FirstOrDefault (o => o.name == name);

@@ -76,9 +76,7 @@ public class Rules : Play
 	[Fact]
 	public void QuitAfterAKillAndAPauseGivesAFreshLobby ()
 	{
-		var players = Match (1, 2);
-		Put (players[0], 0, 0);
-		Put (players[1], 0, -3);
+		Duel ();
 		Input ("ButtonA1", "100", "Start1", "Back1", "ButtonY1");
 		var run = Input ("5");
 		Assert.DoesNotContain ("sound kill", run);
@@ -89,9 +87,7 @@ public class Rules : Play
 	[Fact]
 	public void SlowMotionAndPauseHoldTheEffects ()
 	{
-		var players = Match (1, 2);
-		Put (players[0], 0, 0);
-		Put (players[1], 0, -3);
+		Duel ();
 		Input ("ButtonA1", "50");
 		Assert.NotNull (Find ("hit"));
 		Input ("Start1", "200");

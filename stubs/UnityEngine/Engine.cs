@@ -152,16 +152,14 @@ namespace UnityEngine {
 				return;
 			try {
 				if (method.Invoke (target, method.GetParameters ().Length > 0 ? new[] { argument } : null) is IEnumerator routine)
-					StartCoroutine ((MonoBehaviour)target, routine);
+					Resume ((MonoBehaviour)target, routine);
 			} catch (TargetInvocationException e) {
 				Print ($"error {target.GetType ().Name}.{message}: {e.InnerException}");
 			}
 		}
 
-		internal static void StartCoroutine (MonoBehaviour owner, IEnumerator routine) => Resume (owner, routine);
-
-		// Runs to the next yield; a coroutine ends with its object.
-		static void Resume (MonoBehaviour owner, IEnumerator routine) {
+		// Runs a coroutine to its next yield; it ends with its object.
+		internal static void Resume (MonoBehaviour owner, IEnumerator routine) {
 			try {
 				if (owner.dead || !routine.MoveNext ())
 					return;

@@ -131,7 +131,7 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Component {
 		internal bool started;
-		public void StartCoroutine (IEnumerator routine) => Engine.StartCoroutine (this, routine);
+		public void StartCoroutine (IEnumerator routine) => Engine.Resume (this, routine);
 	}
 
 	public class Transform : Component {
