@@ -329,12 +329,13 @@ public class Player : MonoBehaviour
 				Spawner.shake = true;
 			}else{
 			
-			if(shots > 0)
+			// A bomb's blast hangs from its cupcake, not from a player, so a bomb kill hands nothing on.
+			if(shots > 0 && col.transform.parent.GetComponent("Player") != null)
 			{
 				((Player)col.transform.parent.GetComponent("Player")).shots = shots;
 				((Player)col.transform.parent.GetComponent("Player")).stolen = true;
 			}
-			if(bombs > 0)
+			if(bombs > 0 && col.transform.parent.GetComponent("Player") != null)
 			{
 				((Player)col.transform.parent.GetComponent("Player")).bombs = bombs;
 				((Player)col.transform.parent.GetComponent("Player")).stolen = true;

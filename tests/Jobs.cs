@@ -173,6 +173,7 @@ public class Jobs : Play
 	{
 		var players = Match (1, 2);
 		players[0].bombs = 3;
+		players[1].shots = 1;
 		Put (players[0], 0, 0);
 		Put (players[1], 0, 3);
 		Assert.Contains ("sound bomb", Input ("ButtonA1"));
