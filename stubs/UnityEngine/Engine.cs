@@ -134,7 +134,7 @@ namespace UnityEngine {
 
 		static void ForAll (string message) {
 			foreach (var b in Behaviours ())
-				if (!b.dead && b.gameObject.activeInHierarchy)
+				if (b.gameObject.activeInHierarchy)
 					Send (b, message);
 		}
 
