@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using N = System.Numerics;
 
 namespace UnityEngine {
 	public class Collider : Component {
@@ -40,11 +41,9 @@ namespace UnityEngine {
 		// The nearest box that the ray enters within the distance; a box that holds the origin is passed through.
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) {
 			hit = default;
-			var d = direction * (1 / direction.magnitude);
-			float[] o = { origin.x, origin.y, origin.z }, dir = { d.x, d.y, d.z };
+			N.Vector3 o = origin, dir = N.Vector3.Normalize (direction);
 			foreach (var c in Colliders ()) {
-				Vector3 lo = c.min, hi = c.max;
-				float[] a = { lo.x, lo.y, lo.z }, b = { hi.x, hi.y, hi.z };
+				N.Vector3 a = c.min, b = c.max;
 				if (Enumerable.Range (0, 3).All (i => o[i] > a[i] && o[i] < b[i]))
 					continue;
 				float near = 0, far = distance;
