@@ -27,10 +27,11 @@ namespace UnityEngine {
 	public class Material : Object {
 		public Color color = Color.white;
 		public Texture mainTexture;
-		internal Vector2 offset, scale = new Vector2 (1, 1);
+		internal Vector2 offset;
 		public Material (string name) { this.name = name; }
 		public void SetTextureOffset (string property, Vector2 value) => offset = value;
-		public void SetTextureScale (string property, Vector2 value) => scale = value;
+		// Tiling only matters to a renderer, which this stand-in has not.
+		public void SetTextureScale (string property, Vector2 value) { }
 	}
 
 	public class GameObject : Object {
