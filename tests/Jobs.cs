@@ -113,9 +113,11 @@ public class Jobs : Play
 		Assert.NotNull (Find ("hit"));
 		Assert.NotNull (Find ("blood"));
 		Assert.NotNull (Find ("candy"));
+		Assert.Single (Players ());
+		Input ("");
+		Assert.Equal (2, Players ().Length);
 		Input ("60");
 		Assert.Equal (1, Time.timeScale);
-		Assert.Equal (2, Players ().Length);
 	}
 
 	[Fact]
