@@ -66,10 +66,10 @@ namespace UnityEngine {
 				return;
 			}
 			int frames = 1;
-			if (words.Count > 0 && int.TryParse (words[0], out frames))
+			if (words.Count > 0 && int.TryParse (words[0], out var count)) {
+				frames = count;
 				words.RemoveAt (0);
-			else
-				frames = 1;
+			}
 			var buttons = new HashSet<string> ();
 			var values = new Dictionary<string, float> ();
 			Vector2? at = null;

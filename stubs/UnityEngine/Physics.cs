@@ -70,20 +70,21 @@ namespace UnityEngine {
 			return alo.x < bhi.x && blo.x < ahi.x && alo.y < bhi.y && blo.y < ahi.y && alo.z < bhi.z && blo.z < ahi.z;
 		}
 
-		// How many boxes that no rigidbody carries the collider runs into.
-		static int Blocking (Collider c) => c is null || c.isTrigger ? 0
-			: Colliders ().Count (s => !s.isTrigger && !Carried (s.transform) && !ignored.Contains ((c, s)) && Overlap (c, s));
+		// How many of the fixed boxes the collider runs into.
+		static int Blocking (Collider c, List<Collider> fixedBoxes) => c is null || c.isTrigger ? 0
+			: fixedBoxes.Count (s => !ignored.Contains ((c, s)) && Overlap (c, s));
 		static bool Carried (Transform t) => t is not null && (t.gameObject.rigidbody is not null || Carried (t.parent));
 
 		// Moves the rigidbodies, axis by axis, stopped by boxes that no rigidbody carries; then sends a message to both
 		// objects of each pair of boxes that starts to overlap.
 		internal static void Step () {
+			var fixedBoxes = Colliders ().Where (s => !s.isTrigger && !Carried (s.transform)).ToList ();
 			foreach (var body in Engine.Live ().SelectMany (o => o.components.OfType<Rigidbody> ())) {
 				foreach (var axis in new[] { new Vector3 (1, 0, 0), Vector3.up, Vector3.forward }) {
 					var step = Vector3.Scale (body.velocity * Time.deltaTime, axis);
-					int before = Blocking (body.collider);
+					int before = Blocking (body.collider, fixedBoxes);
 					body.transform.position += step;
-					if (Blocking (body.collider) > before) {
+					if (Blocking (body.collider, fixedBoxes) > before) {
 						body.transform.position -= step;
 						body.velocity -= Vector3.Scale (body.velocity, axis);
 					}
