@@ -8,7 +8,7 @@ public class Credits : MonoBehaviour {
 
 	public virtual void Update () {
 		for (int i = 1; i < 5; i++) {
-			if(Input.GetButton ("ButtonB" + i))Application.LoadLevel("Menu");
+			if(Input.GetButtonDown ("ButtonB" + i))Application.LoadLevel("Menu");
 		}
 	}
 	

@@ -12,7 +12,7 @@ public class Menu : MonoBehaviour {
 		
 		for (int i = 1; i < 5; i++) {
 			if(Input.GetButton ("ButtonA" + i))Application.LoadLevel("Game");
-			if(Input.GetButton ("ButtonB" + i))Application.LoadLevel("Credits");
+			if(Input.GetButtonDown ("ButtonB" + i))Application.LoadLevel("Credits");
 		}
 		
 	}

@@ -129,12 +129,14 @@ public class Player : MonoBehaviour
 					Message("laser");
 				}
 				if(powerid == 1)
+				{
 					Message("boost");
+					audio.PlayOneShot(boost);
+				}
 				if(powerid == 2)
 				{
 					bombs = 3;
 					Message("bombs");
-					audio.PlayOneShot(boost);
 				}
 			}
 			
@@ -255,7 +257,8 @@ public class Player : MonoBehaviour
 				bombs -= 1;
 				StartCoroutine(Bombs());
 			}
-			if(shots == 0 && bombs == 0)
+			// A shot or bomb fired above has moved nextfire on, so its last one swings no sword.
+			if(shots == 0 && bombs == 0 && Time.time > nextfire)
 			{
 				audio.PlayOneShot(attack);
 				attacking = true;

@@ -262,6 +262,7 @@ public class Spawner : MonoBehaviour
 						this.areyousure = false;
 						UnityEngine.Time.timeScale = 1;
 						Spawner.end = false;
+						Spawner.paused = false;
 					}
 				}
 			}

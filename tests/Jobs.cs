@@ -17,15 +17,25 @@ public class Jobs : Play
 
 	[Theory]
 	[InlineData ("ButtonA3", "Game")]
-	[InlineData ("ButtonB2", "Credits")]
+	[InlineData ("3 ButtonB2", "Credits")]
 	[InlineData ("click=960,600", "Game")]
 	[InlineData ("click=960,700", "Credits")]
-	public void MenuLoadsTheChosenScene (string input, string scene) => Assert.Contains ("1 load " + scene, Run ("Menu", input));
+	public void MenuLoadsTheChosenScene (string input, string scene)
+	{
+		var run = Run ("Menu", input);
+		Assert.Contains ("1 load " + scene, run);
+		Assert.DoesNotContain ("2 load", run);
+	}
 
 	[Theory]
-	[InlineData ("ButtonB4")]
+	[InlineData ("3 ButtonB4")]
 	[InlineData ("click=960,820")]
-	public void CreditsGoBackToTheMenu (string input) => Assert.Contains ("1 load Menu", Run ("Credits", input));
+	public void CreditsGoBackToTheMenu (string input)
+	{
+		var run = Run ("Credits", input);
+		Assert.Contains ("1 load Menu", run);
+		Assert.DoesNotContain ("2 load", run);
+	}
 
 	[Fact]
 	public void InputTestLogsEachPad ()
@@ -158,14 +168,16 @@ public class Jobs : Play
 	public void LaserKillsThePlayerInItsBeam ()
 	{
 		var players = Match (1, 2);
-		players[0].shots = 3;
+		players[0].shots = 1;
 		Put (players[0], 0, 0);
 		Put (players[1], 0, -15);
-		Assert.Contains ("sound lasers", Input ("ButtonA1"));
+		var shot = Input ("ButtonA1");
+		Assert.Contains ("sound lasers", shot);
+		Assert.DoesNotContain ("sound attack", shot);
 		Assert.NotNull (Find ("muzzle"));
 		Input ("");
 		Assert.Equal (1, Spawner.kills[0]);
-		Assert.Equal (2, players[0].shots);
+		Assert.Equal (0, players[0].shots);
 		Input ("60");
 		Assert.Null (Find ("1"));
 	}
@@ -174,11 +186,13 @@ public class Jobs : Play
 	public void BombBlastKillsThePlayerNearby ()
 	{
 		var players = Match (1, 2);
-		players[0].bombs = 3;
+		players[0].bombs = 1;
 		players[1].shots = 1;
 		Put (players[0], 0, 0);
 		Put (players[1], 0, 3);
-		Assert.Contains ("sound bomb", Input ("ButtonA1"));
+		var drop = Input ("ButtonA1");
+		Assert.Contains ("sound bomb", drop);
+		Assert.DoesNotContain ("sound attack", drop);
 		var run = Input ("100");
 		foreach (var sound in new[] { "beep", "explode", "explosions" })
 			Assert.Contains ("sound " + sound, run);
@@ -226,6 +240,9 @@ public class Jobs : Play
 		Input ("ButtonB1");
 		Assert.Equal (1, Time.timeScale);
 		Assert.DoesNotContain ("Are you sure", Gui);
+		// B also leaves a pause taken before Back.
+		Input ("Start1", "Back1", "ButtonB1");
+		Assert.DoesNotContain ("pause", Gui);
 		Assert.Contains ("load Game", Input ("Back1", "ButtonY1", ""));
 		Assert.Contains ("press A to join", Gui);
 	}
