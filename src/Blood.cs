@@ -8,13 +8,11 @@ public class Blood : MonoBehaviour {
 	
 	public virtual void Update () {
 
-		bool i = true;
-		
 		time += Time.deltaTime * 5;
 		
 		transform.localScale = new Vector3(Mathf.Lerp(0,0.5f,time),Mathf.Lerp(0,0.5f,time),Mathf.Lerp(0,0.5f,time));
 		
-		if(Spawner.end == i)
+		if(Spawner.end)
 		transform.renderer.material.mainTexture = blood;
 	}
 }

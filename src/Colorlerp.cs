@@ -13,9 +13,7 @@ public class Colorlerp : MonoBehaviour {
 	public Vector3 color;
 	
 	public virtual void Start () {
-		bool x = true;
-		
-		if(random == x){
+		if(random){
 			rate = 5;
 			colourStart = new Color(Random.value, Random.value, Random.value);
 			colourEnd = new Color(Random.value, Random.value, Random.value); }
@@ -29,15 +27,13 @@ public class Colorlerp : MonoBehaviour {
 
 	public virtual void Update () {
 		
-		bool x = true;
-			
 		i += Time.deltaTime * rate;
 		renderer.material.color = Color.Lerp(colourStart, colourEnd, i);
 		
 		if(i>=1){
 		i = 0;
 		
-			if(random == x){
+			if(random){
 			colourStart = renderer.material.color;
 			colourEnd = new Color(Random.value, Random.value, Random.value); } 
 			

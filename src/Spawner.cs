@@ -80,7 +80,6 @@ public class Spawner : MonoBehaviour
 
 	public virtual void Update ()
 	{
-		bool dx = true;
 		int i;
 		int x;
 		int y;
@@ -101,7 +100,7 @@ public class Spawner : MonoBehaviour
 		Vector3 powerPosZ;
 		// Each frame adds a random step to the current position, so the offsets pile up until the
 		// reset snaps the camera back to pos.
-		if (Spawner.shake == dx) {
+		if (Spawner.shake) {
 			this.shaketime += UnityEngine.Time.deltaTime;
 			shakeX = this.cam.transform.position.x + UnityEngine.Random.Range (- this.shakeamount.x, this.shakeamount.x);
 			shakePosX = this.cam.transform.position;
@@ -157,10 +156,10 @@ public class Spawner : MonoBehaviour
 					this.playeramount++;
 					this.playing [x - 1] = true;
 				}
-				if (this.playing [x - 1] == dx && UnityEngine.Input.GetAxis ("LVertical" + (x)) == -1) {
+				if (this.playing [x - 1] && UnityEngine.Input.GetAxis ("LVertical" + (x)) == -1) {
 					// Characters stay within 0..1. once and onetimer are one lock shared by all
 					// pads, so a scroll on any pad blocks scrolling until the lock times out.
-					if (this.character [x - 1] < 1 && !this.once == true) {
+					if (this.character [x - 1] < 1 && !this.once) {
 						this.audio.PlayOneShot (this.scroll);
 						this.character [x - 1] = this.character [x - 1] + 1;
 						this.once = true;
@@ -172,8 +171,8 @@ public class Spawner : MonoBehaviour
 						this.once = false;
 					}
 				}
-				if (this.playing [x - 1] == dx && UnityEngine.Input.GetAxis ("LVertical" + (x)) == 1) {
-					if (this.character [x - 1] > 0 && !this.once == true) {
+				if (this.playing [x - 1] && UnityEngine.Input.GetAxis ("LVertical" + (x)) == 1) {
+					if (this.character [x - 1] > 0 && !this.once) {
 						this.audio.PlayOneShot (this.scroll);
 						this.character [x - 1] = this.character [x - 1] - 1;
 						this.once = true;
@@ -185,7 +184,7 @@ public class Spawner : MonoBehaviour
 						this.once = false;
 					}
 				}
-				if (UnityEngine.Input.GetButtonDown ("ButtonB" + (x)) && this.playing [x - 1] == dx) {
+				if (UnityEngine.Input.GetButtonDown ("ButtonB" + (x)) && this.playing [x - 1]) {
 					this.audio.PlayOneShot (this.quit);
 					this.playeramount--;
 					this.playing [x - 1] = false;
@@ -203,7 +202,7 @@ public class Spawner : MonoBehaviour
 			for (; y < this.players.Length; y++) {
 				// A destroyed player compares equal to null, so its slot respawns next frame.
 				// Range(-20, 20) on ints gives -20 to 19.
-				if (this.players [y] == null && this.playing [y] == dx) {
+				if (this.players [y] == null && this.playing [y]) {
 					this.players [y] = (GameObject)UnityEngine.Object.Instantiate (this.player);
 					this.players [y].GetComponent<Player> ().player = y + 1;
 					this.players [y].GetComponent<Player> ().num = this.character [y];
@@ -239,18 +238,18 @@ public class Spawner : MonoBehaviour
 			for (; z < this.players.Length + 1; z++) {
 				if (UnityEngine.Input.GetButtonDown ("Start" + (z)) && !(this.pausetime <= 0.25f)) {
 					Spawner.paused = !Spawner.paused;
-					if (Spawner.paused == dx)
+					if (Spawner.paused)
 						UnityEngine.Time.timeScale = 0;
 					else
 						UnityEngine.Time.timeScale = 1;
 				}
 				// Holding Back freezes time until Y reloads the scene or B resumes. timeScale is
 				// global, so it is set back to 1 either way.
-				if (UnityEngine.Input.GetButton ("Back" + (z)) == true) {
+				if (UnityEngine.Input.GetButton ("Back" + (z))) {
 					this.areyousure = true;
 					UnityEngine.Time.timeScale = 0;
 				}
-				if (this.areyousure == dx) {
+				if (this.areyousure) {
 					if (UnityEngine.Input.GetButtonDown ("ButtonY" + (z))) {
 						Application.LoadLevel ("Game");
 						UnityEngine.Time.timeScale = 1;
@@ -271,27 +270,26 @@ public class Spawner : MonoBehaviour
 
 	public virtual void OnGUI ()
 	{
-		bool y = true;
-		if (this.areyousure == y)
+		if (this.areyousure)
 			GUI.Label (new Rect (UnityEngine.Screen.width / 2 - 150, UnityEngine.Screen.height / 2 + 200, 200, 200), "Are you sure Y/B?", this.mystyle);
 		if (this.state == 0) {
 			GUI.Label (new Rect (UnityEngine.Screen.width / 2 - 150, 20, 200, 200), "press A to join", this.mystyle);
 			for (int i = 0; i < this.players.Length; i++) {
 				if (this.character [i] == 0)
 					GUI.DrawTexture (new Rect (250 + 275 * i, UnityEngine.Screen.height / 2 - 250, 350, 500), this.playerframe [i], ScaleMode.ScaleToFit, true, 0);
-				if (this.playing [i] == y)
+				if (this.playing [i])
 					GUI.DrawTexture (new Rect (250 + 275 * i, UnityEngine.Screen.height / 2 - 250, 350, 500), this.clickframe [i], ScaleMode.ScaleToFit, true, 0);
 				GUI.DrawTexture (new Rect (350 + 275 * i, UnityEngine.Screen.height / 2 + 150 + UnityEngine.Mathf.Sin (UnityEngine.Time.time * 5) * 10, 150, 150), this.controller, ScaleMode.ScaleToFit, true, 0);
 			}
 		}
 		if (this.state == 1) {
 			for (int x = 0; x < this.players.Length; x++)
-				if (this.playing [x] == y)
+				if (this.playing [x])
 					GUI.Label (new Rect (500 + 200 * x, 10, 25, 100), Spawner.kills [x].ToString (), this.mystyle);
-			if (Spawner.paused == y)
+			if (Spawner.paused)
 				GUI.DrawTexture (new Rect (UnityEngine.Screen.width / 2 - 75, UnityEngine.Screen.height / 2 - 150, 150, 150), this.pause, ScaleMode.ScaleToFit, true, 0);
 		}
-		if (Spawner.end == y) {
+		if (Spawner.end) {
 			GUI.Label (new Rect (UnityEngine.Screen.width / 2 - 80, UnityEngine.Screen.height / 2 + 100, 200, 200), "You cruel monster", this.mystyle);
 			// The winner index picks the victory texture, so victorys needs an entry for each of
 			// the four slots.
