@@ -112,7 +112,7 @@ public class Spawner : MonoBehaviour
 			this.cam.transform.position = shakePosZ;
 			// deltaTime is scaled, so during kill slow motion the 0.2 s shake lasts longer in real
 			// time.
-			if (!(this.shaketime <= 0.2f)) {
+			if (this.shaketime > 0.2f) {
 				this.cam.transform.position = this.pos;
 				this.shaketime = 0;
 				Spawner.shake = false;
@@ -132,7 +132,7 @@ public class Spawner : MonoBehaviour
 		}
 		// Recovery steps by scaled deltaTime, so it starts slowly from 0.1. At timeScale 0 the
 		// step is 0, which keeps a pause frozen.
-		if (!(UnityEngine.Time.timeScale >= 1))
+		if (UnityEngine.Time.timeScale < 1)
 			UnityEngine.Time.timeScale += UnityEngine.Time.deltaTime * 4;
 		else if (!Spawner.paused)
 			UnityEngine.Time.timeScale = 1;
@@ -167,7 +167,7 @@ public class Spawner : MonoBehaviour
 					}
 				} else {
 					this.onetimer += UnityEngine.Time.deltaTime;
-					if (!(this.onetimer <= 0.5f)) {
+					if (this.onetimer > 0.5f) {
 						this.once = false;
 					}
 				}
@@ -180,7 +180,7 @@ public class Spawner : MonoBehaviour
 					}
 				} else {
 					this.onetimer += UnityEngine.Time.deltaTime;
-					if (!(this.onetimer <= 1)) {
+					if (this.onetimer > 1) {
 						this.once = false;
 					}
 				}
@@ -219,7 +219,7 @@ public class Spawner : MonoBehaviour
 			}
 			// Only one power-up exists at a time. The next one is due 7 to 14 s after this spawn,
 			// at least once the previous one is gone.
-			if (this.powerhold == null && !(UnityEngine.Time.time <= this.nextpower)) {
+			if (this.powerhold == null && UnityEngine.Time.time > this.nextpower) {
 				this.nextpower = UnityEngine.Time.time + UnityEngine.Random.Range (7, 15);
 				this.powerhold = (GameObject)UnityEngine.Object.Instantiate (this.powerup, this.transform.position, this.transform.rotation);
 				powerX = UnityEngine.Random.Range (- 17, 17);
@@ -236,7 +236,7 @@ public class Spawner : MonoBehaviour
 			this.pausetime += UnityEngine.Time.deltaTime;
 			z = 1;
 			for (; z < this.players.Length + 1; z++) {
-				if (UnityEngine.Input.GetButtonDown ("Start" + (z)) && !(this.pausetime <= 0.25f)) {
+				if (UnityEngine.Input.GetButtonDown ("Start" + (z)) && this.pausetime > 0.25f) {
 					Spawner.paused = !Spawner.paused;
 					if (Spawner.paused)
 						UnityEngine.Time.timeScale = 0;
