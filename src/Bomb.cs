@@ -43,8 +43,8 @@ public class Bomb : MonoBehaviour {
 			Spawner.shake = true;
 			spawned = true;
 			
-			GameObject test = (GameObject)Instantiate(smoke, transform.position, transform.rotation);
-			test.transform.eulerAngles = new Vector3(270,0,0);
+			GameObject smokeobj = (GameObject)Instantiate(smoke, transform.position, transform.rotation);
+			smokeobj.transform.eulerAngles = new Vector3(270,0,0);
 		}
 		
 		if(time > 8){

@@ -16,22 +16,22 @@ public class Powerup : MonoBehaviour
 			newpos.y = Mathf.Lerp(100f, 1.5f, time);
 			transform.position = newpos;
 			
-			var newship = shadow.transform.localScale;
-			newship.x = Mathf.Lerp(0f, 0.125f, time);
-			shadow.transform.localScale = newship;
+			var shadowscale = shadow.transform.localScale;
+			shadowscale.x = Mathf.Lerp(0f, 0.125f, time);
+			shadow.transform.localScale = shadowscale;
 			
-			var newship2 = shadow.transform.localScale;
-			newship2.z = Mathf.Lerp(0f, 0.125f, time);
-			shadow.transform.localScale = newship2;
+			var shadowscale2 = shadow.transform.localScale;
+			shadowscale2.z = Mathf.Lerp(0f, 0.125f, time);
+			shadow.transform.localScale = shadowscale2;
 		}else{
-			var newpos6 = transform.position;
-			newpos6.y = 1.25f + Mathf.Sin(Time.time);
-			transform.position = newpos6;
+			var newpos = transform.position;
+			newpos.y = 1.25f + Mathf.Sin(Time.time);
+			transform.position = newpos;
 		}
 		
-		var newpos2 = shadow.transform.position;
-		newpos2.y = 0;
-		shadow.transform.position = newpos2;
+		var shadowpos = shadow.transform.position;
+		shadowpos.y = 0;
+		shadow.transform.position = shadowpos;
 	}
 	
 	public virtual void OnTriggerEnter (Collider col)
