@@ -345,7 +345,7 @@ public class Player : MonoBehaviour
 			}
 			audio.PlayOneShot(die);
 			Die();
-			int playerkill = int.Parse(col.gameObject.name.ToString());
+			int playerkill = int.Parse(col.gameObject.name);
 			Spawner.kills[playerkill - 1] += 1;
 			Destroy(gameObject);
 			}

@@ -147,16 +147,15 @@ public class Spawner : MonoBehaviour
 			}
 		}
 		if (this.state == 0) {
-			x = 1;
 			// Pad numbers run 1 to 4 to match the input names, and the arrays are indexed at x -
 			// 1.
-			for (; x < this.players.Length + 1; x++) {
-				if (UnityEngine.Input.GetButtonDown ("ButtonA" + (x)) && !this.playing [x - 1]) {
+			for (x = 1; x < this.players.Length + 1; x++) {
+				if (UnityEngine.Input.GetButtonDown ("ButtonA" + x) && !this.playing [x - 1]) {
 					this.audio.PlayOneShot (this.join);
 					this.playeramount++;
 					this.playing [x - 1] = true;
 				}
-				if (this.playing [x - 1] && UnityEngine.Input.GetAxis ("LVertical" + (x)) == -1) {
+				if (this.playing [x - 1] && UnityEngine.Input.GetAxis ("LVertical" + x) == -1) {
 					// Characters stay within 0..1. once and onetimer are one lock shared by all
 					// pads, so a scroll on any pad blocks scrolling until the lock times out.
 					if (this.character [x - 1] < 1 && !this.once) {
@@ -171,7 +170,7 @@ public class Spawner : MonoBehaviour
 						this.once = false;
 					}
 				}
-				if (this.playing [x - 1] && UnityEngine.Input.GetAxis ("LVertical" + (x)) == 1) {
+				if (this.playing [x - 1] && UnityEngine.Input.GetAxis ("LVertical" + x) == 1) {
 					if (this.character [x - 1] > 0 && !this.once) {
 						this.audio.PlayOneShot (this.scroll);
 						this.character [x - 1] = this.character [x - 1] - 1;
@@ -184,12 +183,12 @@ public class Spawner : MonoBehaviour
 						this.once = false;
 					}
 				}
-				if (UnityEngine.Input.GetButtonDown ("ButtonB" + (x)) && this.playing [x - 1]) {
+				if (UnityEngine.Input.GetButtonDown ("ButtonB" + x) && this.playing [x - 1]) {
 					this.audio.PlayOneShot (this.quit);
 					this.playeramount--;
 					this.playing [x - 1] = false;
 				}
-				if (UnityEngine.Input.GetButtonDown ("Start" + (x)) && this.playeramount > 0) {
+				if (UnityEngine.Input.GetButtonDown ("Start" + x) && this.playeramount > 0) {
 					this.audio.PlayOneShot (this.start);
 					// Four empty slots let the spawn loop fill every joined seat.
 					this.players = new GameObject[4];
@@ -198,8 +197,7 @@ public class Spawner : MonoBehaviour
 			}
 		}
 		if (this.state == 1) {
-			y = 0;
-			for (; y < this.players.Length; y++) {
+			for (y = 0; y < this.players.Length; y++) {
 				// A destroyed player compares equal to null, so its slot respawns next frame.
 				// Range(-20, 20) on ints gives -20 to 19.
 				if (this.players [y] == null && this.playing [y]) {
@@ -234,9 +232,8 @@ public class Spawner : MonoBehaviour
 			// pausetime is never reset. The 0.25 s guard only stops the Start press that began the
 			// match from also pausing in that same frame.
 			this.pausetime += UnityEngine.Time.deltaTime;
-			z = 1;
-			for (; z < this.players.Length + 1; z++) {
-				if (UnityEngine.Input.GetButtonDown ("Start" + (z)) && this.pausetime > 0.25f) {
+			for (z = 1; z < this.players.Length + 1; z++) {
+				if (UnityEngine.Input.GetButtonDown ("Start" + z) && this.pausetime > 0.25f) {
 					Spawner.paused = !Spawner.paused;
 					if (Spawner.paused)
 						UnityEngine.Time.timeScale = 0;
@@ -245,19 +242,19 @@ public class Spawner : MonoBehaviour
 				}
 				// Holding Back freezes time until Y reloads the scene or B resumes. timeScale is
 				// global, so it is set back to 1 either way.
-				if (UnityEngine.Input.GetButton ("Back" + (z))) {
+				if (UnityEngine.Input.GetButton ("Back" + z)) {
 					this.areyousure = true;
 					UnityEngine.Time.timeScale = 0;
 				}
 				if (this.areyousure) {
-					if (UnityEngine.Input.GetButtonDown ("ButtonY" + (z))) {
+					if (UnityEngine.Input.GetButtonDown ("ButtonY" + z)) {
 						Application.LoadLevel ("Game");
 						UnityEngine.Time.timeScale = 1;
 						Spawner.end = false;
 						Spawner.killamount = 0;
 						Spawner.paused = false;
 					}
-					if (UnityEngine.Input.GetButtonDown ("ButtonB" + (z))) {
+					if (UnityEngine.Input.GetButtonDown ("ButtonB" + z)) {
 						this.areyousure = false;
 						UnityEngine.Time.timeScale = 1;
 						Spawner.end = false;

@@ -20,7 +20,7 @@ public class SpriteAnimation : MonoBehaviour
 	/// </summary>
 	public virtual void Update ()
 	{
-		int index = ((int)(UnityEngine.Time.time * this.framesPerSecond));
+		int index = (int)(UnityEngine.Time.time * this.framesPerSecond);
 		index = index % (this.uvAnimationTileX * this.uvAnimationTileY);
 
 		Vector2 size = new Vector2 (1f / this.uvAnimationTileX, 1f / this.uvAnimationTileY);
@@ -29,7 +29,7 @@ public class SpriteAnimation : MonoBehaviour
 		int vIndex = index / this.uvAnimationTileX;
 
 		// V counts down from the top row because UV origin is bottom-left.
-		Vector2 offset = new Vector2 ((uIndex * size.x), (1.0f - size.y) - vIndex * size.y);
+		Vector2 offset = new Vector2 (uIndex * size.x, (1.0f - size.y) - vIndex * size.y);
 
 		this.renderer.material.SetTextureOffset ("_MainTex", offset);
 		this.renderer.material.SetTextureScale ("_MainTex", size);

@@ -6,10 +6,6 @@ public class Timeout : MonoBehaviour
 {
 	public float timeout;
 
-	public Timeout ()
-	{
-	}
-
 	/// <summary>
 	/// WaitForSeconds uses scaled time, so slow motion and pause delay the destroy.
 	/// </summary>
