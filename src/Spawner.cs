@@ -31,15 +31,10 @@ public class Spawner : MonoBehaviour
 	/// These statics outlive a scene reload, which is why kills is rebuilt in Start and end,
 	/// killamount and paused are cleared before reloading.
 	/// </summary>
-	[System.NonSerialized]
 	public static int killamount;
-	[System.NonSerialized]
 	public static int[] kills;
-	[System.NonSerialized]
 	public static bool shake;
-	[System.NonSerialized]
 	public static bool end;
-	[System.NonSerialized]
 	public static bool paused;
 	private bool once;
 	private float onetimer;
